@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -20,4 +21,13 @@ public abstract class GameTest
     }
 
     protected static void Play(string line) => Game.Play(line);
+
+    /// <summary>Holds the buttons for a frame and lets go of them in the next.</summary>
+    protected static void Press(string buttons)
+    {
+        Play(buttons);
+        Play("");
+    }
+
+    protected static GameObject Find(string name) => Engine.Objects.First(o => o.name == name);
 }
