@@ -30,4 +30,22 @@ public abstract class GameTest
     }
 
     protected static GameObject Find(string name) => Engine.Objects.First(o => o.name == name);
+
+    protected static GameController Controller => GameController.instance;
+
+    protected static PlayerBehaviour Player => Controller.Player.GetComponent<PlayerBehaviour>();
+
+    /// <summary>Chooses Play on the menu; the game scene has then run its first frame.</summary>
+    protected static void StartGame()
+    {
+        Press("Down");
+        Press("Submit");
+    }
+
+    /// <summary>Puts an enemy into the arena as a wave does.</summary>
+    protected static GameObject Spawn(GameObject prefab, float x, float y)
+    {
+        Controller.EnemyCount++;
+        return (GameObject)Object.Instantiate(prefab, new Vector3(x, y, 0), Quaternion.identity);
+    }
 }
