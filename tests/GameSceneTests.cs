@@ -9,12 +9,6 @@ public class GameSceneTests : GameTest
 
     static GameObject[] Enemies => Engine.Objects.Where(o => o.CompareTag("Enemy")).ToArray();
 
-    void Shift(int talismanPresses)
-    {
-        for (int i = 0; i < talismanPresses; i++) Press("ActionOne");
-        Press("ActionTwo");
-    }
-
     void Die()
     {
         Player.Health = 0;

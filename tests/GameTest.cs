@@ -42,6 +42,13 @@ public abstract class GameTest
         Press("Submit");
     }
 
+    /// <summary>Picks the talisman that many places on and shapeshifts into it.</summary>
+    protected static void Shift(int talismanPresses)
+    {
+        for (int i = 0; i < talismanPresses; i++) Press("ActionOne");
+        Press("ActionTwo");
+    }
+
     /// <summary>Puts an enemy into the arena as a wave does.</summary>
     protected static GameObject Spawn(GameObject prefab, float x, float y)
     {
