@@ -52,7 +52,6 @@ namespace UnityEngine
         public static void LoadScene(int index)
         {
             foreach (GameObject go in objects.ToList()) Discard(go);
-            objects.Clear();
             routines.Clear();
             destroying.Clear();
             touching.Clear();
