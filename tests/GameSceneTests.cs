@@ -40,6 +40,15 @@ public class GameSceneTests : GameTest
         Controller.MaxEnemyCount = 1;
         Play("*276");
         Assert.Single(Enemies);
+
+        // A wave's cells are 0.75 apart, so no two of its grey squares share a place.
+        Enemies[0].GetComponent<EnemyBehavior>().DoDamage(100);
+        Controller.MaxEnemyCount = 10;
+        Controller.EnemyWave = 10;
+        Play("*151");
+        Vector3[] greys = Engine.Objects.Where(o => o.name == "Grey Square").Select(o => o.transform.position).ToArray();
+        Assert.Equal(10, greys.Distinct().Count());
+        Assert.All(greys, p => Assert.Equal(System.Math.Round((p.x + 7.5f) / 0.75f), (p.x + 7.5f) / 0.75f, 3));
     }
 
     [Fact]
@@ -54,6 +63,15 @@ public class GameSceneTests : GameTest
         }
         float attackForm = Move();
         Assert.True(attackForm > 0.5f);
+
+        // While attacking the player can't steer: it goes on the way it went.
+        Play("ActionFour Horizontal=-1");
+        float x = Player.transform.position.x;
+        Play("Horizontal=1 *10");
+        Assert.True(Player.transform.position.x < x);
+        Play("*45");
+        Assert.Equal(attackForm, Move(), 3);
+
         Shift(1);
         Assert.Equal(attackForm / 2, Move(), 3);
         Shift(1);
@@ -73,6 +91,14 @@ public class GameSceneTests : GameTest
         Assert.True(enemy == null);
         Assert.Contains("sound EnemyDeath", Events);
         Assert.Equal(0, Controller.EnemyCount);
+
+        // A second hit in the frame of the kill kills no more.
+        var second = Spawn(Controller.SpeedEnemy, -6, -6).GetComponent<EnemyBehavior>();
+        Play("");
+        second.DoDamage(30, ShiftType.Attack);
+        second.DoDamage(10, ShiftType.Attack);
+        Assert.Equal(0, Controller.EnemyCount);
+        Assert.Equal(2, Count("sound EnemyDeath"));
     }
 
     [Fact]

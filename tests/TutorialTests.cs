@@ -59,9 +59,15 @@ public class TutorialTests : GameTest
 
         Assert.Equal(5, Controller.TutorialStage);
         Assert.Contains("on Mix Of Enemies", Events);
+        Press("ActionFour");
+        Shift(1);
+        Assert.Equal(ShiftType.Defend, Player.PlayerShapeShiftType);   // not while attacking
+        Play("*50");
+        Press("ActionOne");
+        Press("ActionOne");
         foreach (string enemy in new[] { "Attack Enemy", "Defend Enemy", "Speed Enemy" })
         {
-            while (Player.Stamina < 40) Play("*10");
+            while (Player.Stamina < 40 || Player.PlayerActionState == PlayerBehaviour.ActionState.Attacking) Play("*10");
             if (enemy != "Attack Enemy") Shift(1);
             Kill(Find(enemy));
         }

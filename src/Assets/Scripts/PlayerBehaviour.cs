@@ -151,8 +151,8 @@ public class PlayerBehaviour : MonoBehaviour {
 	// Controls player movement
 	private void PlayerMovement()
 	{
-		if(PlayerActionState != ActionState.Shifting ||
-		   PlayerActionState != ActionState.Attacking ||
+		if(PlayerActionState != ActionState.Shifting &&
+		   PlayerActionState != ActionState.Attacking &&
 		   PlayerActionState != ActionState.Dying)
 		{
 			var move = Vector2.zero;
@@ -256,7 +256,7 @@ public class PlayerBehaviour : MonoBehaviour {
 					GameController.instance.TalismanSelection = _selectedTalisman;
 				}
 
-				if(PlayerActionState != ActionState.Dying || PlayerActionState != ActionState.Attacking ||
+				if(PlayerActionState != ActionState.Dying && PlayerActionState != ActionState.Attacking &&
 				   PlayerActionState != ActionState.Shifting)
 				{
 					// Shapeshift

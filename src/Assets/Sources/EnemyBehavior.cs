@@ -196,6 +196,11 @@ public class EnemyBehavior : MonoBehaviour
 
     void Kill()
     {
+        if (LifeState == EnemyLifestate.Dead)
+        {
+            return;
+        }
+        LifeState = EnemyLifestate.Dead;
         GameController.instance.PlayEnemyDeathSound();
         GameController.instance.ReduceEnemyCount();
         GameController.instance.DropLoot(transform.position);

@@ -357,7 +357,7 @@ public class GameController : MonoBehaviour
             {
                 if (Board[i,j] != 0)
                 {
-                    Instantiate(GreySquare, new Vector3(-7.5f, -7.5f, 0) + new Vector3(i * Spacing / 100, j * Spacing / 100, 1), Quaternion.identity);
+                    Instantiate(GreySquare, new Vector3(-7.5f, -7.5f, 0) + new Vector3(i * Spacing / 100f, j * Spacing / 100f, 1), Quaternion.identity);
                 }
             }
         }
@@ -380,13 +380,13 @@ public class GameController : MonoBehaviour
                 switch (Board[i, j])
                 {
                     case 1:
-                        Instantiate(AttackEnemy, new Vector3(-7.5f, -7.5f, 0) + new Vector3(i * Spacing / 100, j * Spacing / 100, 1), Quaternion.identity);
+                        Instantiate(AttackEnemy, new Vector3(-7.5f, -7.5f, 0) + new Vector3(i * Spacing / 100f, j * Spacing / 100f, 1), Quaternion.identity);
                         break;
                     case 2:
-                        Instantiate(DefendEnemy, new Vector3(-7.5f, -7.5f, 0) + new Vector3(i * Spacing / 100, j * Spacing / 100, 1), Quaternion.identity);
+                        Instantiate(DefendEnemy, new Vector3(-7.5f, -7.5f, 0) + new Vector3(i * Spacing / 100f, j * Spacing / 100f, 1), Quaternion.identity);
                         break;
                     case 3:
-                        Instantiate(SpeedEnemy, new Vector3(-7.5f, -7.5f, 0) + new Vector3(i * Spacing / 100, j * Spacing / 100, 1), Quaternion.identity);
+                        Instantiate(SpeedEnemy, new Vector3(-7.5f, -7.5f, 0) + new Vector3(i * Spacing / 100f, j * Spacing / 100f, 1), Quaternion.identity);
                         break;
                 }
             }
