@@ -62,9 +62,8 @@ public class TutorialTests : GameTest
         Press("ActionFour");
         Shift(1);
         Assert.Equal(ShiftType.Defend, Player.PlayerShapeShiftType);   // not while attacking
-        Play("*50");
         Press("ActionOne");
-        Press("ActionOne");
+        Press("ActionOne");   // back to the Defend talisman
         foreach (string enemy in new[] { "Attack Enemy", "Defend Enemy", "Speed Enemy" })
         {
             while (Player.Stamina < 40 || Player.PlayerActionState == PlayerBehaviour.ActionState.Attacking) Play("*10");
