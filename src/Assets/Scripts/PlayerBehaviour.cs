@@ -27,7 +27,7 @@ public class PlayerBehaviour : MonoBehaviour {
 	public ParticleSystem ShiftDefensePS;		// Player active shift defense particle system
 	public ParticleSystem DeathPS;				// Player death particle system
 
-	private Animator _animation;				// Link to animation controller
+	private Animator _animator;				// Link to animation controller
 
 	public float MasterVolume;
 	public float EffectVolume;
@@ -84,7 +84,7 @@ public class PlayerBehaviour : MonoBehaviour {
 
 	void Start () 
 	{
-		_animation = GetComponent<Animator>();
+		_animator = GetComponent<Animator>();
 
 		_selectedTalisman = (int)ShiftType.Attack + 1;
 
@@ -298,17 +298,17 @@ public class PlayerBehaviour : MonoBehaviour {
 		switch(PlayerShapeShiftType)
 		{
 			case ShiftType.Attack:
-				_animation.SetTrigger("AFormAttack");
+				_animator.SetTrigger("AFormAttack");
 				audioSource.PlayOneShot(SpinAttackAudio, (EffectVolume*MasterVolume));
 				break;
 			
 			case ShiftType.Defend:
-				_animation.SetTrigger("DFormAttack");
+				_animator.SetTrigger("DFormAttack");
 				audioSource.PlayOneShot(DefenseAttackAudio, (EffectVolume*MasterVolume));
 				break;
 			
 			case ShiftType.Speed:
-				_animation.SetTrigger("SFormAttack");
+				_animator.SetTrigger("SFormAttack");
 				audioSource.PlayOneShot(SpeedAudio, (EffectVolume*MasterVolume));
 				break;
 
@@ -334,21 +334,21 @@ public class PlayerBehaviour : MonoBehaviour {
 			{
 				case (int)ShiftType.Attack + 1:
 					PlayerShapeShiftType = ShiftType.Attack;
-					_animation.SetTrigger("ShapeShiftAttack");
+					_animator.SetTrigger("ShapeShiftAttack");
 					ShiftAttackPS.Stop();
 					ShiftAttackPS.Play();
 					break;
 				
 				case (int)ShiftType.Defend + 1:
 					PlayerShapeShiftType = ShiftType.Defend;
-					_animation.SetTrigger("ShapeShiftDefend");
+					_animator.SetTrigger("ShapeShiftDefend");
 					ShiftDefensePS.Stop();
 					ShiftDefensePS.Play();
 					break;
 				
 				case (int)ShiftType.Speed + 1:
 					PlayerShapeShiftType = ShiftType.Speed;
-					_animation.SetTrigger("ShapeShiftSpeed");
+					_animator.SetTrigger("ShapeShiftSpeed");
 					ShiftSpeedPS.Stop();
 					ShiftSpeedPS.Play();
 					break;

@@ -56,7 +56,7 @@ public class EnemyBehavior : MonoBehaviour
     // Enemy Attack type
     //=====================================================
 
-    private Animator _animatior;
+    private Animator _animator;
 
     private float _fireTime;
     //=====================================================
@@ -107,7 +107,7 @@ public class EnemyBehavior : MonoBehaviour
             ActionState = EnemyActionState.Attacking;   
             Health = 20;
             AttackDamage = 30;
-            _animatior = gameObject.GetComponent<Animator>();
+            _animator = gameObject.GetComponent<Animator>();
 
         }
 
@@ -154,7 +154,7 @@ public class EnemyBehavior : MonoBehaviour
                     {
                         ActionState = EnemyActionState.Attacking;
                         _timer = 0;
-                        _animatior.SetTrigger("EnemyAttack");
+                        _animator.SetTrigger("EnemyAttack");
                         
                     }
                 }
