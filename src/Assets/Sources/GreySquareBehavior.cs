@@ -3,19 +3,18 @@ using UnityEngine;
 public class GreySquareBehavior : MonoBehaviour {
 
     public ParticleSystem ps;
-    private float scaleIncrease;
+    private float scale;
 	// Use this for initialization
 	void Start ()
 	{
-        scaleIncrease = 0.5f;
+        scale = 0.5f;
 	}
 
 
     void Update()
     {
-        scaleIncrease = Mathf.Clamp(scaleIncrease += 0.1f, 0, 2.5f);
-        var scaleVec = new Vector3(scaleIncrease, scaleIncrease, 1);
-        transform.localScale = scaleVec;
+        scale = Mathf.Clamp(scale + 0.1f, 0, 2.5f);
+        transform.localScale = new Vector3(scale, scale, 1);
     }
     void OnTriggerEnter2D(Collider2D col)
     {
