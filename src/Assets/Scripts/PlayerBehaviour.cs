@@ -72,8 +72,8 @@ public class PlayerBehaviour : MonoBehaviour {
 
 	#endregion
 
-	private float _stamRefil;
-	private float _stamRefilRate = 0.2f;
+	private float _staminaRefillTimer;
+	private float _staminaRefillInterval = 0.2f;
 
 	private bool qPressed;
 
@@ -107,7 +107,7 @@ public class PlayerBehaviour : MonoBehaviour {
 	void Update() 
 	{
 		ActionInput();
-		_stamRefil += Time.deltaTime;
+		_staminaRefillTimer += Time.deltaTime;
 
 		if(PlayerActionState == ActionState.Attacking)
 		{
@@ -133,9 +133,9 @@ public class PlayerBehaviour : MonoBehaviour {
 			}
 		}
 
-		if(_stamRefil >= _stamRefilRate)
+		if(_staminaRefillTimer >= _staminaRefillInterval)
 		{
-			_stamRefil = 0;
+			_staminaRefillTimer = 0;
 			Stamina ++;
 			Stamina = Mathf.Clamp(Stamina, 0, 100);
 		}
