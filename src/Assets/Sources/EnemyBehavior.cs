@@ -265,6 +265,6 @@ public class EnemyBehavior : MonoBehaviour
     void fire(int direction, Vector3 offset)
     {
         GameObject bullet = (GameObject)Instantiate(projectile, transform.position+offset, Quaternion.identity);
-        bullet.gameObject.GetComponent<BulletBehavior>().Fire(direction);
+        bullet.GetComponent<BulletBehavior>().Fire(direction);
     }
 }
